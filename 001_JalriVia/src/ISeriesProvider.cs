@@ -1,0 +1,7 @@
+namespace JalriVia
+{
+	public interface ISeriesProvider
+	{
+		SeriesCollection Series { get; }
+	}
+}

@@ -1,0 +1,8 @@
+using System.ComponentModel;
+
+namespace UTorrentLib
+{
+    public class UTorrentFileList : BindingList<UTorrentFile>
+    {
+    }
+}
