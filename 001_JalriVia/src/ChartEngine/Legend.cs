@@ -152,7 +152,7 @@ namespace JalriVia
 				Rectangle rect = new Rectangle(legendRect.Left + x + _chart.Padding, halfway - 5, 10, 10);
 				if(pair.solid)
 				{
-					Color solidColor = g.GetNearestColor(pair.style.LineColor);
+					Color solidColor = pair.style.LineColor;
 					using(Brush brush = new SolidBrush(solidColor))
 					{
 						g.FillRectangle(brush, rect);

@@ -283,7 +283,7 @@ namespace JalriVia
 
 		internal Pen CreatePen (Graphics graphics, Color col)
 		{
-			Pen pen = new Pen (graphics.GetNearestColor(col), LineWidth);
+			Pen pen = new Pen (col, LineWidth);
 			pen.StartCap = LineStartCap;
 			pen.EndCap = LineEndCap;
 			pen.DashStyle = LineDashStyle;
@@ -293,8 +293,8 @@ namespace JalriVia
 
 		internal Brush CreateBrush (Graphics g, Rectangle rect)
 		{
-			Color fillColor = g.GetNearestColor (FillColor);
-			Color fillColorAlt = g.GetNearestColor (FillColorAlternate);
+			Color fillColor = FillColor;
+			Color fillColorAlt = FillColorAlternate;
 
 			switch (Type)
 			{
