@@ -28,13 +28,13 @@ namespace JalriVia.Charts {
                 case SeriesAboveOrBelow.Above:
                     if (value.Value < 0)
                     {
-                        throw new ArgumentException(Globals.StringManager.GetString("positiveNumberGivenToNegetiveSeries", CultureInfo.CurrentUICulture));
+                        throw new ArgumentException(Globals.StringManager.GetString("negetiveNumberGivenToPositiveSeries", CultureInfo.CurrentUICulture));
                     }
                     break;
                 case SeriesAboveOrBelow.Below:
                     if (value.Value > 0)
                     {
-                        throw new ArgumentException(Globals.StringManager.GetString("negetiveNumberGivenToPositiveSeries", CultureInfo.CurrentUICulture));
+                        throw new ArgumentException(Globals.StringManager.GetString("positiveNumberGivenToNegetiveSeries", CultureInfo.CurrentUICulture));
                     }
                     break;
             }
