@@ -10,6 +10,9 @@ using System.Xml;
 using JalriVia;
 using Xunit;
 
+// libgdiplus does not draw text from several threads at once
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace JalriVia.Tests
 {
 	public class ChartEngineTests
