@@ -242,6 +242,7 @@ namespace UTorrentLib
             StreamReader sr = new StreamReader(pResponse.GetResponseStream(), Encoding.UTF8);
 
             String data = sr.ReadToEnd();
+            pResponse.Close();
             Object obj = JavaScriptConvert.DeserializeObject(data);
 
             return (JavaScriptObject)obj;

@@ -6,6 +6,7 @@ namespace UTorrentLib
     public class UTorrent
     {
         private TorrentSession m_sParent;
+        internal TorrentSession Session { get { return m_sParent; } }
         public Newtonsoft.Json.JavaScriptArray m_jsTorrent;
         public string Hash  { get { return (string) m_jsTorrent[0]; } }
         public UTorrentStatus Status { get { return (UTorrentStatus)(Int64)m_jsTorrent[1]; }}

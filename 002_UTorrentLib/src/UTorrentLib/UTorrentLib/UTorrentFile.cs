@@ -43,7 +43,8 @@ namespace UTorrentLib
 
         public void StartDownload(object sender, EventArgs e)
         {
-
+            m_uParent.Session.GetResponseFromUi(String.Format("?action=setprio&hash={0}&p={1}&f={2}",
+                m_uParent.Hash, (int)TorrentFilePriority.NORMAL, m_uParent.m_Files.IndexOf(this)));
         }
     }
 }
