@@ -314,6 +314,7 @@ namespace JalriVia.Tests
 			Assert.Equal("Wed", chart.Series[0].Data[2].Label);
 			Assert.Equal(-2, chart.Series[0].Data[2].Value);
 			Assert.True(chart.Series[1].Data[1].IsNull);
+			Assert.Equal("Tue", chart.Series[1].Data[1].Label);
 			Assert.False(chart.Series[1].Data[2].IsNull);
 			Render(chart).Dispose();
 		}

@@ -81,6 +81,7 @@ namespace JalriVia.Providers
             foreach (DataRow row in _dataSource.Tables[0].Rows)
             {
                 DataPoint v = new DataPoint();
+                v.Label = GetValue(row, s.DataProviderColumnNames.Label);
                 if (row.IsNull(s.DataProviderColumnNames.Value))
                 {
                     v.IsNull = true;
@@ -88,7 +89,6 @@ namespace JalriVia.Providers
                 else
                 {
                     v.IsNull = false;
-                    v.Label = GetValue(row, s.DataProviderColumnNames.Label);
                     v.Value = GetDouble(row, s.DataProviderColumnNames.Value);
                     v.Value2 = GetDouble(row, s.DataProviderColumnNames.Value2, 0);
                     v.Top = GetDouble(row, s.DataProviderColumnNames.Top, 0);
