@@ -40,7 +40,7 @@ namespace JalriVia.Canvas
 			
 			RenderYAxisLines(chart, chart.YAxis, HorizontalAlign.Left, extents.yAxis[0], g, clientRect);
 			if(chart.SecondaryYAxis.Visible){
-				RenderYAxisLines(chart, chart.YAxis, HorizontalAlign.Right, extents.yAxis[1], g, clientRect);
+				RenderYAxisLines(chart, chart.SecondaryYAxis, HorizontalAlign.Right, extents.yAxis[1], g, clientRect);
 			}
             RenderYAxis(chart, chart.YAxis, HorizontalAlign.Left, extents.yAxis[0], g, clientRect);
             if(chart.SecondaryYAxis.Visible){
@@ -85,9 +85,9 @@ namespace JalriVia.Canvas
 			int width = 4;
 			if(axis.ShowLabels){
 				Size maxLabelSize = new Size(0, 0);
-				for(double tmp = e.Min; tmp < e.Max; tmp += e.MajorTickStep){
+				for(double tmp = e.Min; tmp <= e.Max; tmp += e.MajorTickStep){
 					Label tmpLabel = new Label(chart.GetYLabel(axis, tmp));
-					tmpLabel.Font = chart.XAxis.Font;
+					tmpLabel.Font = axis.Font;
 					maxLabelSize.Width = Math.Max(maxLabelSize.Width, tmpLabel.GetWidth(g));
 					maxLabelSize.Height = Math.Max(maxLabelSize.Height, tmpLabel.GetHeight(g));
 				}
@@ -468,6 +468,9 @@ namespace JalriVia.Canvas
 					
 				// Secondary axis
 				if(numSeries[1] > 0){
+					if(chart.SecondaryYAxis.AutoScaleStep && Math.Abs(totalMax[1] - totalMin[1]) <= double.Epsilon){
+						totalMax[1] ++;
+					}
 					// Got to graph from totalMin[1] to totalMax[1]
 					if(chart.YAxis.AutoScaleStep && chart.SecondaryYAxis.AutoScaleStep){//align major ticks on both axes
 						int numSteps = 0;

@@ -371,7 +371,7 @@ namespace JalriVia
 		/// </summary>
 		[Category("Global Behavior"),
 		Description("The Default Image presentation mode of the chart"),
-		DefaultValue(typeof(PresentationMode), "FromCache")]
+		DefaultValue(typeof(PresentationMode), "StoreToDisk")]
 		public static PresentationMode DefaultImagePresentationMode
 		{
 			get{ return _defaultPresentationMode; }
@@ -410,7 +410,7 @@ namespace JalriVia
 		/// </summary>
 		[Category("Behavior"),
 		Description("The Image presentation mode of the chart"),
-		DefaultValue(typeof(PresentationMode), "FromCache")]
+		DefaultValue(typeof(PresentationMode), "StoreToDisk")]
 		public PresentationMode ImagePresentationMode
 		{
 			get{ return _presentationMode; }

@@ -110,6 +110,21 @@ namespace JalriVia.Tests
 					Assert.True(Count(bitmap, Second) > 50, type + " lacks the second series");
 				}
 			}
+
+			// a smooth area of one point
+			ChartEngine single = new ChartEngine();
+			single.Series[0].Type = ChartType.SmoothArea;
+			single.Series[0].Data.Add(new DataPoint(4, "a"));
+			Render(single).Dispose();
+
+			// a later stacked series longer than the first, with its labels
+			ChartEngine stacked = TwoSeries(ChartType.StackedArea);
+			stacked.Series[1].Data.Add(new DataPoint(5, "L6"));
+			stacked.ShowDataLabel = true;
+			using (Bitmap bitmap = Render(stacked))
+			{
+				Assert.True(Count(bitmap, Second) > 50);
+			}
 		}
 
 		[Fact]
@@ -117,10 +132,10 @@ namespace JalriVia.Tests
 		{
 			using (Bitmap bitmap = Render(TwoSeries(ChartType.Pie)))
 			{
-				// no axis area (light blue) and the pies stacked one above the other
+				// no axis area (light blue) and the pies side by side, the squarest cells in a wide chart
 				Assert.Equal(0, Count(bitmap, Color.LightBlue));
-				Assert.True(Count(bitmap, First, new Rectangle(0, 0, 400, 150)) > 1000);
-				Assert.True(Count(bitmap, Second, new Rectangle(0, 150, 400, 150)) > 1000);
+				Assert.True(Count(bitmap, First, new Rectangle(0, 180, 200, 120)) > 500);
+				Assert.True(Count(bitmap, Second, new Rectangle(200, 0, 200, 120)) > 500);
 			}
 		}
 
@@ -143,6 +158,14 @@ namespace JalriVia.Tests
 			Render(chart).Dispose();
 			Assert.InRange(max[chart.YAxis], 9, 20);
 			Assert.InRange(max[chart.SecondaryYAxis], 800, 2000);
+
+			// the secondary axis draws its grid lines in its own settings
+			chart.YAxis.ShowMajorLines = false;
+			chart.SecondaryYAxis.MajorLineColor = Color.Magenta;
+			using (Bitmap bitmap = Render(chart))
+			{
+				Assert.True(Count(bitmap, Color.Magenta) > 500);
+			}
 		}
 
 		[Fact]
@@ -207,6 +230,25 @@ namespace JalriVia.Tests
 			}
 			Assert.True(labelArea[0] > 100);
 			Assert.True(labelArea[1] > labelArea[0]);
+
+			// a label made with a style is boxed around its position and counts its rotation in its width
+			ChartEngine styled = TwoSeries(ChartType.Bar);
+			styled.DataLabelStyle.FillColor = Color.Orange;
+			Label label = new Label(styled.DataLabelStyle, "Wednesday");
+			label.Position = new PointF(100, 50);
+			using (Bitmap bitmap = new Bitmap(200, 100))
+			using (Graphics g = Graphics.FromImage(bitmap))
+			{
+				label.Draw(g);
+				Assert.True(Count(bitmap, Color.Orange, new Rectangle(0, 0, 100, 50)) > 20);
+				Assert.True(Count(bitmap, Color.Orange, new Rectangle(100, 50, 100, 50)) > 20);
+				int width = label.GetWidth(g), height = label.GetHeight(g);
+				label.Angle = 45;
+				Assert.InRange(label.GetWidth(g), (width + height) * 0.707 - 2, (width + height) * 0.707 + 2);
+			}
+			label.Dispose();
+			styled.ShowDataLabel = true;
+			Render(styled).Dispose();
 		}
 
 		[Fact]
@@ -279,9 +321,20 @@ namespace JalriVia.Tests
 			using (Bitmap bitmap = Render(pie))
 			{
 				// each pie is cut in the palette's colours, one colour a slice
-				Assert.True(Count(bitmap, Color.Lime, new Rectangle(0, 0, 400, 150)) > 100);
-				Assert.True(Count(bitmap, Color.Lime, new Rectangle(0, 150, 400, 150)) > 100);
+				Assert.True(Count(bitmap, Color.Lime, new Rectangle(0, 0, 200, 300)) > 100);
+				Assert.True(Count(bitmap, Color.Lime, new Rectangle(200, 0, 200, 300)) > 100);
 			}
+
+			// a point's own colour leaves its series alone
+			ChartEngine recoloured = TwoSeries(ChartType.Bar);
+			Render(recoloured).Dispose();
+			recoloured.Series[0].Data[0].FillColor = Color.Lime;
+			using (Bitmap bitmap = Render(recoloured))
+			{
+				Assert.True(Count(bitmap, Color.Lime) > 100);
+			}
+			Assert.Equal(First.ToArgb(), recoloured.Series[0].Style.FillColor.ToArgb());
+			Assert.Equal(First.ToArgb(), recoloured.Series[0].Data[1].FillColor.ToArgb());
 		}
 
 		static DataSet Sales()
@@ -291,9 +344,11 @@ namespace JalriVia.Tests
 			table.Columns.Add("Day", typeof(string));
 			table.Columns.Add("North", typeof(double));
 			table.Columns.Add("South", typeof(double));
-			table.Rows.Add("Mon", 3, 5);
-			table.Rows.Add("Tue", 7, DBNull.Value);
-			table.Rows.Add("Wed", -2, 6);
+			table.Columns.Add("Colour", typeof(Color));
+			table.Columns.Add("Spread", typeof(double));
+			table.Rows.Add("Mon", 3, 5, Color.Lime, 1);
+			table.Rows.Add("Tue", 7, DBNull.Value, DBNull.Value, DBNull.Value);
+			table.Rows.Add("Wed", -2, 6, DBNull.Value, DBNull.Value);
 			return data;
 		}
 
@@ -305,6 +360,8 @@ namespace JalriVia.Tests
 			chart.LabelColumnName = "Day";
 			chart.Series[0].Type = ChartType.Bar;
 			chart.Series[0].DataProviderColumnNames.Value = "North";
+			chart.Series[0].DataProviderColumnNames.FillColor = "Colour";
+			chart.Series[0].DataProviderColumnNames.Value2 = "Spread";
 			chart.Series[1].Type = ChartType.NullLine;
 			chart.Series[1].DataProviderColumnNames.Value = "South";
 			chart.DataBind();
@@ -316,6 +373,11 @@ namespace JalriVia.Tests
 			Assert.True(chart.Series[1].Data[1].IsNull);
 			Assert.Equal("Tue", chart.Series[1].Data[1].Label);
 			Assert.False(chart.Series[1].Data[2].IsNull);
+			// optional columns: a row's colour is its own, a null falls back to the series
+			Assert.Equal(Color.Lime.ToArgb(), chart.Series[0].Data[0].FillColor.ToArgb());
+			Assert.Equal(chart.Series[0].Style.FillColor.ToArgb(), chart.Series[0].Data[2].FillColor.ToArgb());
+			Assert.NotEqual(Color.Lime.ToArgb(), chart.Series[0].Style.FillColor.ToArgb());
+			Assert.Equal(0, chart.Series[0].Data[2].Value2);
 			Render(chart).Dispose();
 		}
 
@@ -356,6 +418,17 @@ namespace JalriVia.Tests
 			chart.FormatYLabel += delegate(object sender, YLabelFormatArgs e) { return "$ " + e.Value.ToString("0.000"); };
 			Assert.True(FirstColumnOf(Render(chart), First) > plain + 10, "the wider Y labels push the bars right");
 			Assert.Contains("L5", xLabels);
+
+			// the top label and the Y axis's own font are measured as drawn
+			double top = double.MinValue;
+			ChartEngine widest = TwoSeries(ChartType.Bar);
+			widest.FormatYLabel += delegate(object sender, YLabelFormatArgs e) { top = Math.Max(top, e.Value); return e.Label; };
+			Render(widest).Dispose();
+			widest.FormatYLabel += delegate(object sender, YLabelFormatArgs e) { return e.Value == top ? "1000000000" : e.Label; };
+			Assert.True(FirstColumnOf(Render(widest), First) > plain + 20);
+			ChartEngine bigFont = TwoSeries(ChartType.Bar);
+			bigFont.YAxis.Font = new Font(FontFamily.GenericSansSerif, 20);
+			Assert.True(FirstColumnOf(Render(bigFont), First) > plain + 10);
 
 			ChartEngine hidden = TwoSeries(ChartType.Bar);
 			hidden.SecondaryYAxis.Visible = false;
@@ -431,6 +504,10 @@ namespace JalriVia.Tests
 			Assert.Throws<InvalidOperationException>(() => unbound.Series.MaxDataPointCount);
 			unbound.Series.Bind();
 			Assert.Equal(Message("indexOutOfRange"), Assert.Throws<ArgumentOutOfRangeException>(() => unbound.Series[0][1]).Message.Split('\n')[0].Trim());
+
+			Series[] copy = new Series[2];
+			mixed.Series.CopyTo(copy, 0);
+			Assert.Same(mixed.Series[1], copy[1]);
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Text.RegularExpressions;
@@ -29,6 +30,12 @@ namespace JalriVia.Tests
 				Assert.True(ChartEngineTests.Count(bitmap, Color.FromArgb(255, 0, 0)) > 1000);
 			}
 			File.Delete(path);
+
+			// the designer keeps the cache mode it is given
+			PropertyDescriptor mode = TypeDescriptor.GetProperties(chart)["ImagePresentationMode"];
+			Assert.False(mode.ShouldSerializeValue(chart));
+			chart.ImagePresentationMode = WebChartControl.PresentationMode.FromCache;
+			Assert.True(mode.ShouldSerializeValue(chart));
 		}
 	}
 }

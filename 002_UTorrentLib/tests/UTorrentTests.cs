@@ -129,6 +129,11 @@ namespace UTorrentLib.Tests
 			Assert.Equal(0, added.Progress);
 			Assert.Contains(added, _session.TorrentsDownloading);
 			Assert.Equal(6, _session.TorrentsAll.Count);
+
+			// a URL with its own query reaches the Web UI whole
+			_session.StartNewTorrent("http://example.org/get?id=7&key=a b");
+			_session.UpdateLists();
+			Assert.NotNull(Torrent("get?id=7&key=a b"));
 		}
 
 		[Fact]

@@ -19,7 +19,7 @@ namespace JalriVia.Canvas
 			int column = chart.Series.Count;
 			int row = 1;
 			double minDist = double.MaxValue;
-			for (int i=1;i<chart.Series.Count;i++)
+			for (int i=1;i<=chart.Series.Count;i++)
 			{
 				int rows = (int) System.Math.Ceiling((double) chart.Series.Count/(double)i);
 				double delta = (double) rect.Width/(double)i / ((double) rect.Height/(double)rows);

@@ -104,7 +104,7 @@ namespace JalriVia
 		{
 			if(_Style == null || _Style == series.Style)
 			{
-				_Style = series.Style;
+				_Style = new Style(series.Style);
 			}
 		}
 		#region Public Properties

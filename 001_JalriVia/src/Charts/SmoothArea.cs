@@ -59,7 +59,10 @@ namespace JalriVia.Charts
 			}
 			
 			// fill the shape with an open path
-			path.AddCurve(points);
+			if (points.Length > 1)
+			{
+				path.AddCurve(points);
+			}
 
 			// get the last point
 			PointF lastPointOnAxis = new PointF(points[index-1].X,firstY-(int)(-cutOffset * valuesPerPixel));

@@ -93,7 +93,7 @@ namespace JalriVia.Providers
                     v.Value2 = GetDouble(row, s.DataProviderColumnNames.Value2, 0);
                     v.Top = GetDouble(row, s.DataProviderColumnNames.Top, 0);
                     v.Bottom = GetDouble(row, s.DataProviderColumnNames.Bottom, 0);
-                    v.Style = s.Style;
+                    v.Style = new Style(s.Style);
                     v.Style.FillColor = GetColor(row, s.DataProviderColumnNames.FillColor, s.Style.FillColor);
                     v.Style.FillColorAlternate = GetColor(row, s.DataProviderColumnNames.FillColorAlternative, s.Style.FillColorAlternate);
                     v.Style.LineColor = GetColor(row, s.DataProviderColumnNames.LineColor, s.Style.LineColor);
@@ -149,7 +149,7 @@ namespace JalriVia.Providers
                 try
                 {
                     o = row[columnName];
-                    if (o != null)
+                    if (o != null && o != DBNull.Value)
                     {
                         return Convert.ToDouble(o, CultureInfo.CurrentCulture);
                     }
@@ -171,7 +171,7 @@ namespace JalriVia.Providers
                 try
                 {
                     o = row[columnName];
-                    if (o != null)
+                    if (o != null && o != DBNull.Value)
                     {
                         return (Color) o;
                     }

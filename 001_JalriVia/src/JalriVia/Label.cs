@@ -67,7 +67,7 @@ namespace JalriVia
 			_label = label;
 			if (_style != null)
 			{
-				_font = style.Font;
+				_font = (Font)style.Font.Clone();
 				_color = style.FontColor;
 			}
 			else
@@ -76,8 +76,8 @@ namespace JalriVia
 				_color = Color.Black;
 			}
 			_stringFormat = new StringFormat();
-			_horizontalAlign = horizontalAlign;
-			_verticalAlign = verticalAlign;
+			HorizontalAlign = horizontalAlign;
+			VerticalAlign = verticalAlign;
 		}
 
 		/// <summary>
@@ -196,7 +196,7 @@ namespace JalriVia
 		{
 			SizeF size = g.MeasureString(this._label, _font);
 			float angle = (float)(_angle * Math.PI / 180);
-			float width = Math.Abs((float)(size.Width * Math.Cos(angle) - size.Height * Math.Sin(angle)));
+			float width = Math.Abs((float)(size.Width * Math.Cos(angle) + size.Height * Math.Sin(angle)));
 			return (int)width;
 		}
 

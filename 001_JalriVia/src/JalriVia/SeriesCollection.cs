@@ -83,7 +83,7 @@ namespace JalriVia
 
         public void CopyTo(Array array, int arrayIndex)
         {
-            collection.CopyTo(array, arrayIndex);
+            collection.Values.CopyTo(array, arrayIndex);
         }
 
         public void CopyTo(Series[] array, int arrayIndex)

@@ -109,8 +109,8 @@ namespace JalriVia.Charts {
 
             SeriesCollection sc = GetSeriesOfThisType();
             GraphicsPath[] gpArray = new GraphicsPath[sc.Count];
-            float[] y1Values = new float[Series.Data.Count];
-            float[] y2Values = new float[Series.Data.Count];
+            float[] y1Values = new float[Chart.Series.MaxDataPointCount];
+            float[] y2Values = new float[Chart.Series.MaxDataPointCount];
             int myXStart = (int) (myStep/2) + rect.Left;
             int myYBaseLine = rect.Bottom;
             int j = 0;
@@ -197,8 +197,8 @@ namespace JalriVia.Charts {
             float myStep = ((float) rect.Width) / (float) Chart.Series.MaxDataPointCount;
 
             SeriesCollection sc = GetSeriesOfThisType();
-            float [] y1Values = new float[Series.Data.Count];
-            float [] y2Values = new float[Series.Data.Count];
+            float [] y1Values = new float[Chart.Series.MaxDataPointCount];
+            float [] y2Values = new float[Chart.Series.MaxDataPointCount];
             int myXStart = (int) (myStep/2) + rect.Left;
             int myYBaseLine = rect.Bottom;
             int j = 0;

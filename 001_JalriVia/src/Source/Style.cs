@@ -100,7 +100,7 @@ namespace JalriVia
 			_fontColour = Color.Black;
 		}
 
-		internal Style (Style parent, Style other)
+		internal Style (Style parent, Style other) : this ()
 		{
 			_parent = parent;
 

@@ -224,12 +224,11 @@ namespace UTorrentLib
 
         public void StartNewTorrent(String path)
         {
-            GetResponseFromUi(String.Format("?action=add-url&s={0}", path));
+            GetResponseFromUi(String.Format("?action=add-url&s={0}", Uri.EscapeDataString(path)));
         }
 
         public JavaScriptObject GetResponseFromUi(String request)
         {
-            request = Uri.EscapeUriString(request);
             HttpWebResponse pResponse = null;
 
             HttpWebRequest pRequest = (HttpWebRequest)HttpWebRequest.Create("http://" + m_strHostname + ":" + m_iPort.ToString() + "/gui/" + request);
