@@ -67,7 +67,7 @@ namespace JalriVia
 			_label = label;
 			if (_style != null)
 			{
-				_font = (Font)style.Font.Clone();
+				Font = style.Font;
 				_color = style.FontColor;
 			}
 			else
