@@ -128,10 +128,10 @@ namespace JalriVia
 					switch (v)
 					{
 						case VerticalAlign.Bottom:
-							pt.Y -= 3;
+							pt.Y -= Globals.DataLabelSpacing;
 							break;
 						case VerticalAlign.Top:
-							pt.Y += 3;
+							pt.Y += Globals.DataLabelSpacing;
 							break;
 					}
 					break;
@@ -143,11 +143,11 @@ namespace JalriVia
 					{
 						case VerticalAlign.Bottom:
 							v = VerticalAlign.Top;
-							pt.Y += 3;
+							pt.Y += Globals.DataLabelSpacing;
 							break;
 						case VerticalAlign.Top:
 							v = VerticalAlign.Bottom;
-							pt.Y -= 3;
+							pt.Y -= Globals.DataLabelSpacing;
 							break;
 					}
 					break;

@@ -232,8 +232,8 @@ namespace JalriVia
 			_dataBound	= false;
 			_theme = Theme.Default;
 			this.ApplyTheme();
-			this.Padding = 10;
-			this.BarWidth = 0.8f;
+			this.Padding = Globals.DefaultPadding;
+			this.BarWidth = Globals.DefaultBarWidth;
 		}
 		#endregion
 		#region methods
@@ -772,7 +772,7 @@ namespace JalriVia
 			styles = new Style[lineColors.Length];
 			for (int i = 0; i < lineColors.Length; i++)
 			{
-				styles[i] = new Style(null, lineColors[i], 2.0f, lineColors[i], fillColors != null ? fillColors[i] : lineColors[i]);
+				styles[i] = new Style(null, lineColors[i], Globals.DefaultSeriesLineWidth, lineColors[i], fillColors != null ? fillColors[i] : lineColors[i]);
 			}
 			_defaultSeriesStyles = styles;
 			_colorPalette = ColorPalette.Custom;

@@ -18,12 +18,12 @@ namespace JalriVia
 		/// <summary>
 		/// Constant for default bar width of bar charts.
 		/// </summary>
-		public const float DefaultBarWidth = (float)0.8;
+		public const float DefaultBarWidth = 0.8f;
 
 		/// <summary>
 		/// Constant for default padding for labels.
 		/// </summary>
-		public const int LablePadding = 4;
+		public const int LabelPadding = 4;
 
 		/// <summary>
 		/// Constant for default padding for axis.
@@ -102,7 +102,7 @@ namespace JalriVia
 		/// <summary>
 		/// String manager object.
 		/// </summary>
-		private static ResourceManager stringMananger = new ResourceManager("jalriVia.resources", Assembly.GetExecutingAssembly());
+		private static ResourceManager stringManager = new ResourceManager("jalriVia.resources", Assembly.GetExecutingAssembly());
 	    
 		/// <summary>
 		/// A static method which returns String Resource Manager.
@@ -111,7 +111,7 @@ namespace JalriVia
 		{
 			get
 			{
-				return stringMananger;
+				return stringManager;
 			}
 		}
 

@@ -27,7 +27,7 @@ namespace JalriVia
 			_chart = chart;
 			_fill = new Style(_chart.CanvasStyle);
 			_customRect = Rectangle.Empty;
-			Visible = false;
+			Visible = Globals.ShowLegendByDefault;
 			Position = Position.Bottom;
 		}
 
@@ -114,7 +114,7 @@ namespace JalriVia
 			{
 				Label label = new Label(pair.label);
 				label.Font = _fill.Font;
-				columnWidth = Math.Max(columnWidth, label.GetWidth(g) + 10 + 2 + _chart.Padding*2);
+				columnWidth = Math.Max(columnWidth, label.GetWidth(g) + Globals.LegendBoxSize + Globals.LegendBoxPadding + _chart.Padding*2);
 			}
 
 			// Determine number of columns and rows needed
@@ -149,7 +149,7 @@ namespace JalriVia
 				label.Color = _fill.FontColor;
 				height = label.GetHeight(g);
 				halfway = y + height/2;
-				Rectangle rect = new Rectangle(legendRect.Left + x + _chart.Padding, halfway - 5, 10, 10);
+				Rectangle rect = new Rectangle(legendRect.Left + x + _chart.Padding, halfway - Globals.LegendBoxSize/2, Globals.LegendBoxSize, Globals.LegendBoxSize);
 				if(pair.solid)
 				{
 					Color solidColor = pair.style.LineColor;
@@ -171,7 +171,7 @@ namespace JalriVia
 					g.DrawRectangle(pen, rect.Left, rect.Top, rect.Width-1, rect.Height-1);
 				}
 
-				label.Position = new Point( legendRect.Left + x + 10 + _chart.Padding + 2, halfway );
+				label.Position = new Point( legendRect.Left + x + Globals.LegendBoxSize + _chart.Padding + Globals.LegendBoxPadding, halfway );
 				label.VerticalAlign = VerticalAlign.Middle;
 				label.HorizontalAlign = HorizontalAlign.Left;
 				label.Draw(g);
@@ -218,7 +218,7 @@ namespace JalriVia
 			{
 				Label label = new Label(pair.label);
 				label.Font = _fill.Font;
-				columnWidth = Math.Max(columnWidth, label.GetWidth(g) + 10 + 2 + _chart.Padding * 2);
+				columnWidth = Math.Max(columnWidth, label.GetWidth(g) + Globals.LegendBoxSize + Globals.LegendBoxPadding + _chart.Padding * 2);
 				height += label.GetHeight(g);
 			}
 

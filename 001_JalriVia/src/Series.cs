@@ -22,8 +22,8 @@ namespace JalriVia {
         // index [1] holds the range of Value2.
 		private bool _dataValid;
 		private double _axisMinimum, _axisMaximum, _axisStep;
-        private double [] _minimum = new Double[MaxGroups];
-        private double [] _maximum = new Double[MaxGroups];
+        private double [] _minimum = new Double[MaxValuesInDataPoint];
+        private double [] _maximum = new Double[MaxValuesInDataPoint];
 		private double _total;
 		private DataPointCollection _dataCollection;
         private BaseChart _chartRenderer;

@@ -13,9 +13,9 @@ namespace JalriVia
 	[TypeConverter(typeof(ExpandableObjectConverter))]
 	public class Shadow{
 		public Shadow(){
-			_visible = false;
-			_xOffset = 4;
-			_yOffset = 4;
+			_visible = Globals.ShowShadowByDefault;
+			_xOffset = Globals.DefaultShadowOffset;
+			_yOffset = Globals.DefaultShadowOffset;
 			_color = Globals.DefaultShadowColor;
 		}
 

@@ -63,7 +63,7 @@ namespace JalriVia.Canvas
 
 		private static int MeasureXAxis(ChartEngine chart, Axis axis, AxisExtents.Extents e, Graphics g)
 		{
-			int height = 4;
+			int height = Globals.AxisPadding;
 			if(axis.ShowLabels){
 				Size maxLabelSize = new Size(0, 0);
 				foreach(DataPoint d in chart.Series[0].Data){
@@ -72,7 +72,7 @@ namespace JalriVia.Canvas
 					maxLabelSize.Width = Math.Max(maxLabelSize.Width, tmpLabel.GetWidth(g));
 					maxLabelSize.Height = Math.Max(maxLabelSize.Height, tmpLabel.GetHeight(g));
 				}
-				height += maxLabelSize.Height + 4;
+				height += maxLabelSize.Height + Globals.LabelPadding;
 			}
             
             height += Math.Max(axis.MajorTickLength, axis.MinorTickLength);
@@ -82,7 +82,7 @@ namespace JalriVia.Canvas
 
 		private static int MeasureYAxis(ChartEngine chart, Axis axis, AxisExtents.Extents e, Graphics g)
 		{
-			int width = 4;
+			int width = Globals.AxisPadding;
 			if(axis.ShowLabels){
 				Size maxLabelSize = new Size(0, 0);
 				for(double tmp = e.Min; tmp <= e.Max; tmp += e.MajorTickStep){
@@ -91,7 +91,7 @@ namespace JalriVia.Canvas
 					maxLabelSize.Width = Math.Max(maxLabelSize.Width, tmpLabel.GetWidth(g));
 					maxLabelSize.Height = Math.Max(maxLabelSize.Height, tmpLabel.GetHeight(g));
 				}
-				width += maxLabelSize.Width + 4;
+				width += maxLabelSize.Width + Globals.LabelPadding;
 			}
 
 			width += Math.Max(axis.MajorTickLength, axis.MinorTickLength);
@@ -189,7 +189,7 @@ namespace JalriVia.Canvas
 				foreach(DataPoint d in chart.Series[0].Data){
 					Label tmpLabel = new Label(d.Label);
 					tmpLabel.Angle = axis.RotateLabels ? 90 : 0;
-					xAxislabelWidth = Math.Max(xAxislabelWidth, (float)(tmpLabel.GetWidth(g) + 4));
+					xAxislabelWidth = Math.Max(xAxislabelWidth, (float)(tmpLabel.GetWidth(g) + Globals.LabelPadding));
 				}
 				
 				// Move to next pixel stop adding e.MajorTickStep
@@ -385,9 +385,9 @@ namespace JalriVia.Canvas
 
 					int numBigLabelTicks = 0;
 					if(count > 0 && maxLabelSize.Width > 0){
-						numBigLabelTicks = (int)Math.Floor(Convert.ToDouble(clientRect.Width) / (maxLabelSize.Width + 4)); // Add a padding of 4 for aeshetics
+						numBigLabelTicks = (int)Math.Floor(Convert.ToDouble(clientRect.Width) / (maxLabelSize.Width + Globals.LabelPadding)); // Add a label padding for aesthetics
 					}else{
-						numBigLabelTicks = (int)Math.Floor(Convert.ToDouble(clientRect.Width) / 6.0);
+						numBigLabelTicks = (int)Math.Floor(Convert.ToDouble(clientRect.Width) / Globals.MinMajorXTickSpacing);
 					}
 					
 					// This is what we must display
@@ -395,7 +395,7 @@ namespace JalriVia.Canvas
 					double bigLabelTickStep = CalculateBestStep(numBigLabelTicks, max - min);
 
 					// This is what we wish to display ideally
-					int idealNumTicks = (int)Math.Floor(Convert.ToDouble(clientRect.Width) / 6.0);
+					int idealNumTicks = (int)Math.Floor(Convert.ToDouble(clientRect.Width) / Globals.MinMajorXTickSpacing);
 					idealNumTicks = Math.Min(idealNumTicks, chart.Series.MaxDataPointCount);
 					double majorTickStep = CalculateBestStep(idealNumTicks, max - min);
 
@@ -409,11 +409,11 @@ namespace JalriVia.Canvas
 
 			private static Extents[] CreateYAxisExtents(ChartEngine chart, Graphics g, Rectangle clientRect)
 			{
-				Extents[] result = new Extents[2];
+				Extents[] result = new Extents[Series.MaxGroups];
 
-				double[] totalMin = new double[2];
-				double[] totalMax = new double[2];
-				int[] numSeries = new int[2];
+				double[] totalMin = new double[Series.MaxGroups];
+				double[] totalMax = new double[Series.MaxGroups];
+				int[] numSeries = new int[Series.MaxGroups];
 
 				int axisGroup;
 				double min;
@@ -445,7 +445,7 @@ namespace JalriVia.Canvas
 					float fontHeight = chart.YAxis.Font.GetHeight(g) + chart.Padding;
 
 					// Got to graph from totalMin[0] to totalMax[0]
-					int idealNumTicks = (int)Math.Min((double)(clientRect.Height / fontHeight), 11.0);
+					int idealNumTicks = (int)Math.Min((double)(clientRect.Height / fontHeight), Globals.MaxYTicks);
 					if(Math.Abs(totalMax[0] - totalMin[0]) <= double.Epsilon){
 						totalMax[0] ++;
 					}
@@ -459,7 +459,7 @@ namespace JalriVia.Canvas
 
 					int approxNumMajorTicks = (int)Math.Floor(Math.Abs(totalMax[0] - totalMin[0]) / idealMajorTickStep);
 
-					int idealNumMinorTicks = (int)Math.Floor(Convert.ToDouble(clientRect.Height / approxNumMajorTicks) / 6.0);
+					int idealNumMinorTicks = (int)Math.Floor(Convert.ToDouble(clientRect.Height / approxNumMajorTicks) / Globals.MinMinorYTickSpacing);
 					double minorTickStep = CalculateBestMinorStep(idealNumMinorTicks, idealMajorTickStep);
 					result[0] = new Extents(totalMin[0], totalMax[0], numSeries[0], idealMajorTickStep, minorTickStep);
 				}else{
@@ -507,7 +507,7 @@ namespace JalriVia.Canvas
 						float fontHeight = chart.YAxis.Font.GetHeight(g) + chart.Padding;
 
 						// Got to graph from totalMin[1] to totalMax[1]
-						int idealNumTicks = (int)Math.Min((double)(clientRect.Height / fontHeight), 11.0);
+						int idealNumTicks = (int)Math.Min((double)(clientRect.Height / fontHeight), Globals.MaxYTicks);
 						double idealMajorTickStep = CalculateBestStep(idealNumTicks, totalMax[1] - totalMin[1]);
 					
 						if(chart.YAxis.AutoScaleMin)
