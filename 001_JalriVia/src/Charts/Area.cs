@@ -21,7 +21,7 @@ namespace JalriVia.Charts
 		public override void  Draw(Graphics g, Rectangle rect)
 		{
 			// determine the pixel per value
-			float valuesPerPixel =  rect.Height / (float) this.Series.AxisRange;
+			float pixelsPerValue =  rect.Height / (float) this.Series.AxisRange;
 			// calc a an offset of the first point, such that the point is in 
 			// the middle of a line. This skews the number of points until the 
 			// first point is at x
@@ -29,25 +29,25 @@ namespace JalriVia.Charts
 			// determine the cut of the band at the y axis at 0
 			float cutOffset = (float)this.Series.AxisMinValue;
 			// determine the x pixel per 
-			float stepsPerPixel = ((float)rect.Width) / (float)Chart.Series.MaxDataPointCount;
+			float pixelsPerStep = ((float)rect.Width) / (float)Chart.Series.MaxDataPointCount;
 			
-			int firstX = (int)(stepsPerPixel/2) + rect.Left;
+			int firstX = (int)(pixelsPerStep/2) + rect.Left;
 			int firstY  = rect.Bottom;
 			// init the the starting point
-			PointF lastPoint = new PointF(firstX,firstY-(int)(-cutOffset * valuesPerPixel));
+			PointF lastPoint = new PointF(firstX,firstY-(int)(-cutOffset * pixelsPerValue));
 			int stepIndex = 0;
 			
 			GraphicsPath path = new GraphicsPath();
 			foreach (DataPoint value in this.Series.Data)
 			{
-				int y= firstY - (int)( (value.Value-cutOffset)* valuesPerPixel );
-				int x = firstX  + (int) ( (stepIndex-skew) * stepsPerPixel);
+				int y= firstY - (int)( (value.Value-cutOffset)* pixelsPerValue );
+				int x = firstX  + (int) ( (stepIndex-skew) * pixelsPerStep);
 				PointF dataPoint=new PointF(x,y);
 				path.AddLine(lastPoint,dataPoint);
 				stepIndex++;
 				lastPoint = dataPoint;
 			}
-			PointF lastPointOnAxis = new PointF(lastPoint.X,firstY-(int)(-cutOffset * valuesPerPixel));
+			PointF lastPointOnAxis = new PointF(lastPoint.X,firstY-(int)(-cutOffset * pixelsPerValue));
 			path.AddLine(lastPoint,lastPointOnAxis);
 
 			using (Brush b = this.Series.Style.CreateBrush(g,rect))
@@ -63,7 +63,7 @@ namespace JalriVia.Charts
 		public override void  DrawLabels(Graphics g, Rectangle rect)
 		{
 			// determine the pixel per value
-			float valuesPerPixel =  rect.Height / (float) this.Series.AxisRange;
+			float pixelsPerValue =  rect.Height / (float) this.Series.AxisRange;
 			// calc a an offset of the first point, such that the point is in 
 			// the middle of a line. This skews the number of points until the 
 			// first point is at x
@@ -71,16 +71,16 @@ namespace JalriVia.Charts
 			// determine the cut of the band at the y axis at 0
 			float cutOffset = (float)this.Series.AxisMinValue;
 			// determine the x pixel per 
-			float stepsPerPixel = ((float)rect.Width) / (float)Chart.Series.MaxDataPointCount;
+			float pixelsPerStep = ((float)rect.Width) / (float)Chart.Series.MaxDataPointCount;
 			
-			int firstX = (int)(stepsPerPixel/2) + rect.Left;
+			int firstX = (int)(pixelsPerStep/2) + rect.Left;
 			int firstY  = rect.Bottom;
 		
 			int stepIndex = 0;
 			foreach (DataPoint value in this.Series.Data)
 			{
-				int y= firstY - (int)( (value.Value-cutOffset)* valuesPerPixel );
-				int x = firstX  + (int) ( (stepIndex-skew) * stepsPerPixel);
+				int y= firstY - (int)( (value.Value-cutOffset)* pixelsPerValue );
+				int x = firstX  + (int) ( (stepIndex-skew) * pixelsPerStep);
 
 				if (value.Value>=0)
 				{

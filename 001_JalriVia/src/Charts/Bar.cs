@@ -22,7 +22,7 @@ namespace JalriVia.Charts
 			int index = GetSeriesIndexOfThisType()-1;
 			int totalSeriesTypes = GetSeriesOfThisTypeCount ();
 
-			float horzScale = (float)rect.Height/(float)this.Series.AxisRange;
+			float vertScale = (float)rect.Height/(float)this.Series.AxisRange;
 			float barGaps = (float)rect.Width/(float)Chart.Series.MaxDataPointCount;
 			float barIndivWidth = (float)(barGaps*this.Chart.BarWidth)/(float) totalSeriesTypes;
 			float barStartOffset = (float)(barGaps*((1.0f-this.Chart.BarWidth)/2.0f))+(index*barIndivWidth);
@@ -32,7 +32,7 @@ namespace JalriVia.Charts
 				brush = new SolidBrush(Chart.Shadow.Color);
 			try
 			{
-				int zeroHeight = rect.Bottom - (int )(-this.Series.AxisMinValue*horzScale);
+				int zeroHeight = rect.Bottom - (int )(-this.Series.AxisMinValue*vertScale);
 				Rectangle barRect = new Rectangle(0,0,(int)barIndivWidth,0);
 				float offset = rect.Left+barStartOffset;
 
@@ -43,13 +43,13 @@ namespace JalriVia.Charts
 
 					if (dp.Value > 0)
 					{
-						barRect.Y = rect.Bottom - (int )((dp.Value - this.Series.AxisMinValue)*horzScale);
+						barRect.Y = rect.Bottom - (int )((dp.Value - this.Series.AxisMinValue)*vertScale);
 						barRect.Height = zeroHeight - barRect.Y;
 					}
 					else if (dp.Value < 0)
 					{
 						barRect.Y = zeroHeight;
-						barRect.Height = (int)(-dp.Value*horzScale);
+						barRect.Height = (int)(-dp.Value*vertScale);
 					}
 					else
 						barRect.Height = 0;
@@ -78,27 +78,27 @@ namespace JalriVia.Charts
 			int index = GetSeriesIndexOfThisType()-1;
 			int totalSeriesTypes = GetSeriesOfThisTypeCount ();
 
-			float horzScale = (float)rect.Height/(float)this.Series.AxisRange;
+			float vertScale = (float)rect.Height/(float)this.Series.AxisRange;
 			float barGaps = (float)rect.Width/(float)Chart.Series.MaxDataPointCount;
 			float barIndivWidth = (float)(barGaps*this.Chart.BarWidth)/(float) totalSeriesTypes;
 			float barStartOffset = (float)(barGaps*((1.0f-this.Chart.BarWidth)/2.0f))+(index*barIndivWidth);
 
 			System.Drawing.Point pt;
 
-			int zeroHeight = rect.Bottom - (int )(-this.Series.AxisMinValue*horzScale);
+			int zeroHeight = rect.Bottom - (int )(-this.Series.AxisMinValue*vertScale);
 			float offset = rect.Left+barStartOffset;
 
 			foreach (DataPoint dp in this.Series.Data)
 			{
 				if (dp.Value >= 0)
 				{
-					int ypos = rect.Bottom - (int )((dp.Value - this.Series.AxisMinValue)*horzScale);
+					int ypos = rect.Bottom - (int )((dp.Value - this.Series.AxisMinValue)*vertScale);
 					pt = new System.Drawing.Point ((int)(offset + barIndivWidth / 2), ypos);
 					RenderDataLabel (g, dp.Value.ToString(Chart.DataLabelFormat), pt, VerticalAlign.Bottom, HorizontalAlign.Center);
 				}
 				else if (dp.Value < 0)
 				{
-					int ypos = (int)(zeroHeight - dp.Value*horzScale);
+					int ypos = (int)(zeroHeight - dp.Value*vertScale);
 					pt = new System.Drawing.Point ((int)(offset + barIndivWidth / 2), ypos);
 					RenderDataLabel (g, dp.Value.ToString(Chart.DataLabelFormat), pt, VerticalAlign.Top, HorizontalAlign.Center);
 				}

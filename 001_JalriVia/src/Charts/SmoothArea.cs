@@ -16,7 +16,7 @@ namespace JalriVia.Charts
 				return;
 
 			// determine the pixel per value
-			float valuesPerPixel =  rect.Height / (float) this.Series.AxisRange;
+			float pixelsPerValue =  rect.Height / (float) this.Series.AxisRange;
 			// calc a an offset of the first point, such that the point is in 
 			// the middle of a line. This skews the number of points until the 
 			// first point is at x
@@ -24,9 +24,9 @@ namespace JalriVia.Charts
 			// determine the cut of the band at the y axis at 0
 			float cutOffset = (float)this.Series.AxisMinValue;
 			// determine the x pixel per 
-			float stepsPerPixel = ((float)rect.Width) / (float)Chart.Series.MaxDataPointCount;
+			float pixelsPerStep = ((float)rect.Width) / (float)Chart.Series.MaxDataPointCount;
 			
-			int firstX = (int)(stepsPerPixel/2) + rect.Left;
+			int firstX = (int)(pixelsPerStep/2) + rect.Left;
 			int firstY  = rect.Bottom;
 
 			// allocate memory 
@@ -36,7 +36,7 @@ namespace JalriVia.Charts
 			int index = 0;
 
 			// init the the starting point
-			PointF lastPoint = new PointF(firstX,firstY-(int)(-cutOffset * valuesPerPixel));
+			PointF lastPoint = new PointF(firstX,firstY-(int)(-cutOffset * pixelsPerValue));
 
 			// start new path (important!)
 			GraphicsPath path = new GraphicsPath();
@@ -44,8 +44,8 @@ namespace JalriVia.Charts
 			foreach(DataPoint value in this.Series.Data) 
 			{
 				// calculate the new x and y...
-				int y= firstY - (int)( (value.Value-cutOffset)* valuesPerPixel );
-				int x = firstX  + (int) ( (index-skew) * stepsPerPixel);
+				int y= firstY - (int)( (value.Value-cutOffset)* pixelsPerValue );
+				int x = firstX  + (int) ( (index-skew) * pixelsPerStep);
 
 				// store the point
 				points[index] = new PointF(x,y);
@@ -65,7 +65,7 @@ namespace JalriVia.Charts
 			}
 
 			// get the last point
-			PointF lastPointOnAxis = new PointF(points[index-1].X,firstY-(int)(-cutOffset * valuesPerPixel));
+			PointF lastPointOnAxis = new PointF(points[index-1].X,firstY-(int)(-cutOffset * pixelsPerValue));
 			path.AddLine(points[index-1],lastPointOnAxis);
 			
 			// render the brush
