@@ -72,7 +72,7 @@ namespace JalriVia
 			}
 			else
 			{
-				_font = new Font(FontFamily.GenericSansSerif , (float)8 , FontStyle.Regular);
+				_font = new Font(FontFamily.GenericSansSerif , 8 , FontStyle.Regular);
 				_color = Color.Black;
 			}
 			_stringFormat = new StringFormat();

@@ -313,12 +313,12 @@ namespace JalriVia
 				case FillType.GradientBackwardDiagonal:
 					return new LinearGradientBrush(rect, fillColor, fillColorAlt, LinearGradientMode.BackwardDiagonal);
 				case FillType.InnerFillVertical:
-					LinearGradientBrush linBrushInnerFill = new LinearGradientBrush(rect, fillColorAlt, fillColor, (float)0, false);
-					linBrushInnerFill.SetSigmaBellShape((float)(0.5), (float)(1));
+					LinearGradientBrush linBrushInnerFill = new LinearGradientBrush(rect, fillColorAlt, fillColor, 0f, false);
+					linBrushInnerFill.SetSigmaBellShape(0.5f, 1f);
 					return linBrushInnerFill;
 				case FillType.InnerFillHorizontal:
-					LinearGradientBrush linBrushInnerFillHorizontal = new LinearGradientBrush(rect, fillColorAlt, fillColor, (float)90, false);
-					linBrushInnerFillHorizontal.SetSigmaBellShape((float)(0.5), (float)(1));
+					LinearGradientBrush linBrushInnerFillHorizontal = new LinearGradientBrush(rect, fillColorAlt, fillColor, 90f, false);
+					linBrushInnerFillHorizontal.SetSigmaBellShape(0.5f, 1f);
 					return linBrushInnerFillHorizontal;
 				case FillType.InnerFill:
 					Rectangle rectInnerFill = rect;

@@ -365,8 +365,8 @@ namespace JalriVia.Canvas
 
 			private static Extents CreateXAxisExtents(ChartEngine chart, Graphics g, Rectangle clientRect)
 			{
-				double min = (chart.XAxis.AutoScaleMin) ? (double)0 : chart.XAxis.Min;
-				double max = (chart.XAxis.AutoScaleMax) ? (double)chart.Series.MaxDataPointCount : chart.XAxis.Max;
+				double min = (chart.XAxis.AutoScaleMin) ? 0 : chart.XAxis.Min;
+				double max = (chart.XAxis.AutoScaleMax) ? chart.Series.MaxDataPointCount : chart.XAxis.Max;
 
 				if(chart.XAxis.AutoScaleStep){
 					Size maxLabelSize = new Size(0,0);

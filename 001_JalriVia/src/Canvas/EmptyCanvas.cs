@@ -21,8 +21,8 @@ namespace JalriVia.Canvas
 			double minDist = double.MaxValue;
 			for (int i=1;i<=chart.Series.Count;i++)
 			{
-				int rows = (int) System.Math.Ceiling((double) chart.Series.Count/(double)i);
-				double delta = (double) rect.Width/(double)i / ((double) rect.Height/(double)rows);
+				int rows = (int) System.Math.Ceiling((double) chart.Series.Count/i);
+				double delta = (double) rect.Width/i / ((double) rect.Height/rows);
 				delta = System.Math.Abs(1-delta);
 				if (delta < minDist)
 				{

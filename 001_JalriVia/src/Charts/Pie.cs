@@ -63,7 +63,7 @@ namespace JalriVia.Charts
 				{
 					float sweepAngle = (float) ((value.Value/this.Series.Total)*360);
 					double explosion = value.Value2*width/2;
-					double midAngle = (startAngle + sweepAngle/(float)2)*Math.PI/180;
+					double midAngle = (startAngle + sweepAngle/2)*Math.PI/180;
 					int xoffset = xpos + Chart.Shadow.XOffset+(int)(Math.Cos(midAngle)*explosion);
 					int yoffset = ypos + Chart.Shadow.YOffset+(int)(Math.Sin(midAngle)*explosion);
 
@@ -84,7 +84,7 @@ namespace JalriVia.Charts
 				float sweepAngle = (float) ((value.Value/this.Series.Total)*360);
 				
 				double explosion = value.Value2*width/2;
-				double midAngle = (startAngle + sweepAngle/(float)2)*Math.PI/180;
+				double midAngle = (startAngle + sweepAngle/2)*Math.PI/180;
 
 				int dx = xpos + (int)(Math.Cos(midAngle)*explosion);
 				int dy = ypos + (int)(Math.Sin(midAngle)*explosion);
@@ -126,7 +126,7 @@ namespace JalriVia.Charts
 				float sweepAngle = (float) ((value.Value/this.Series.Total)*360);
 				
 				double explosion = value.Value2*diameter/2;
-				double midAngle = (startAngle + sweepAngle/(float)2)*Math.PI/180;
+				double midAngle = (startAngle + sweepAngle/2)*Math.PI/180;
 				
 				int xmid = xpos + diameter/2+(int)(Math.Cos(midAngle)*(explosion+diameter/3));
 				int ymid = ypos + diameter/2+(int)(Math.Sin(midAngle)*(explosion+diameter/3));
