@@ -6,7 +6,6 @@ namespace UTorrentLib
     {
         public static String FormatSize(Int64 size)
         {
-            String sReturn = String.Empty;
             Int32 Denominator = 0;
             float fSize = size;
 
@@ -18,8 +17,7 @@ namespace UTorrentLib
 
             decimal dSize = (decimal)fSize;
             dSize = Math.Truncate(dSize * 10) / 10;
-            sReturn = dSize.ToString() + ((SizeMods)Denominator).ToString();
-            return sReturn;
+            return dSize.ToString() + ((SizeMods)Denominator).ToString();
         }
     }
 }

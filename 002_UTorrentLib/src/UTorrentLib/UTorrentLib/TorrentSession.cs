@@ -95,14 +95,14 @@ namespace UTorrentLib
                 JavaScriptArray torrentsFromJson = (JavaScriptArray)uTorrent["torrentm"];
                 foreach (Object torrentEntry in torrentsFromJson)
                 {
-                    String torrent_Hash = torrentEntry as String;
-                    if (torrent_Hash == null)
+                    String torrentHash = torrentEntry as String;
+                    if (torrentHash == null)
                         continue;
 
-                    RemoveTorrent(m_TorrentsAll, torrent_Hash);
-                    if(!RemoveTorrent(m_TorrentsDownloading, torrent_Hash))
-                        if(!RemoveTorrent(m_TorrentsSeeding, torrent_Hash))
-                            RemoveTorrent(m_TorrentsFinished, torrent_Hash);
+                    RemoveTorrent(m_TorrentsAll, torrentHash);
+                    if(!RemoveTorrent(m_TorrentsDownloading, torrentHash))
+                        if(!RemoveTorrent(m_TorrentsSeeding, torrentHash))
+                            RemoveTorrent(m_TorrentsFinished, torrentHash);
                 }
             }
         }
@@ -120,13 +120,13 @@ namespace UTorrentLib
                     }
                     else
                     {
-                        UTorrent finishedTorrnet = m_TorrentsDownloading[i];
+                        UTorrent finishedTorrent = m_TorrentsDownloading[i];
                         m_TorrentsDownloading.RemoveAt(i);
-                        finishedTorrnet.m_jsTorrent = torrent;
+                        finishedTorrent.m_jsTorrent = torrent;
                         if (((int)(Int64)torrent[1] & 1) == 1)
-                            m_TorrentsSeeding.Add(finishedTorrnet);
+                            m_TorrentsSeeding.Add(finishedTorrent);
                         else
-                            m_TorrentsFinished.Add(finishedTorrnet);
+                            m_TorrentsFinished.Add(finishedTorrent);
                     }
 
                     return true;
@@ -149,10 +149,10 @@ namespace UTorrentLib
                     }
                     else
                     {
-                        UTorrent finishedTorrnet = m_TorrentsSeeding[i];
-                        finishedTorrnet.m_jsTorrent = torrent;
+                        UTorrent finishedTorrent = m_TorrentsSeeding[i];
+                        finishedTorrent.m_jsTorrent = torrent;
                         m_TorrentsSeeding.RemoveAt(i);
-                        m_TorrentsFinished.Add(finishedTorrnet);
+                        m_TorrentsFinished.Add(finishedTorrent);
                     }
 
                     return true;
@@ -229,22 +229,19 @@ namespace UTorrentLib
 
         public JavaScriptObject GetResponseFromUi(String request)
         {
-            HttpWebResponse pResponse = null;
-
             HttpWebRequest pRequest = (HttpWebRequest)HttpWebRequest.Create("http://" + m_strHostname + ":" + m_iPort.ToString() + "/gui/" + request);
             pRequest.KeepAlive = false;
             pRequest.Headers.Add("Authorization: Basic " +
                 Convert.ToBase64String(Encoding.ASCII.GetBytes(m_strUsername + ":" + m_strPassword)));
 
-            pResponse = (HttpWebResponse)pRequest.GetResponse();
+            HttpWebResponse pResponse = (HttpWebResponse)pRequest.GetResponse();
 
             StreamReader sr = new StreamReader(pResponse.GetResponseStream(), Encoding.UTF8);
 
             String data = sr.ReadToEnd();
             pResponse.Close();
-            Object obj = JavaScriptConvert.DeserializeObject(data);
 
-            return (JavaScriptObject)obj;
+            return (JavaScriptObject)JavaScriptConvert.DeserializeObject(data);
         }
 
         private Int64 CalcDownloadSpeed()

@@ -7,12 +7,12 @@ namespace UTorrentLib
     {
         private TorrentSession m_sParent;
         internal TorrentSession Session { get { return m_sParent; } }
-        public Newtonsoft.Json.JavaScriptArray m_jsTorrent;
+        public JavaScriptArray m_jsTorrent;
         public string Hash  { get { return (string) m_jsTorrent[0]; } }
         public UTorrentStatus Status { get { return (UTorrentStatus)(Int64)m_jsTorrent[1]; }}
         public string Name { get { return (string)m_jsTorrent[2]; } }
         public Int64 Size { get { return (Int64)m_jsTorrent[3]; } }
-        public int Progress { get { return (int)Math.Floor((double)((Int64)m_jsTorrent[4] / 10)); } }
+        public int Progress { get { return (int)((Int64)m_jsTorrent[4] / 10); } }
         public Int64 Downloaded { get { return (Int64)m_jsTorrent[5]; } }
         public Int64 Uploaded { get { return (Int64)m_jsTorrent[6]; } }
         public Int64 Ratio { get { return (Int64)m_jsTorrent[7]; } }
@@ -37,10 +37,10 @@ namespace UTorrentLib
 
         public UTorrentFileList m_Files = new UTorrentFileList();
 
-        public UTorrent(Newtonsoft.Json.JavaScriptArray mArray, TorrentSession mParent)
+        public UTorrent(JavaScriptArray torrent, TorrentSession session)
         {
-            m_jsTorrent = mArray;
-            m_sParent = mParent;
+            m_jsTorrent = torrent;
+            m_sParent = session;
         }
 
         public void Start()

@@ -5,12 +5,12 @@ namespace UTorrentLib
     public class UTorrentFile
     {
         private UTorrent m_uParent;
-        private Newtonsoft.Json.JavaScriptArray mFile;
-        public String FileName { get { return (String)mFile[0]; } }
-        public Int64 FileSize { get { return (Int64)mFile[1]; } }
-        public Int64 Downloaded { get { return (Int64)mFile[2]; } }
-        public int Percent { get { return (int)(((double)((double)Downloaded / (double)FileSize)) * (double)100); } }
-        public TorrentFilePriority Priority { get { return (TorrentFilePriority)(Int64)mFile[3]; } }
+        private Newtonsoft.Json.JavaScriptArray m_jsFile;
+        public String FileName { get { return (String)m_jsFile[0]; } }
+        public Int64 FileSize { get { return (Int64)m_jsFile[1]; } }
+        public Int64 Downloaded { get { return (Int64)m_jsFile[2]; } }
+        public int Percent { get { return (int)((double)Downloaded / FileSize * 100); } }
+        public TorrentFilePriority Priority { get { return (TorrentFilePriority)(Int64)m_jsFile[3]; } }
 
         public string fFileSize { get { return DisplayFunctions.FormatSize(FileSize); } }
         public string fDownloaded { get { return DisplayFunctions.FormatSize(Downloaded); } }
@@ -35,9 +35,9 @@ namespace UTorrentLib
             }
         }
 
-        public UTorrentFile(Newtonsoft.Json.JavaScriptArray mFile, UTorrent parent)
+        public UTorrentFile(Newtonsoft.Json.JavaScriptArray file, UTorrent parent)
         {
-            this.mFile = mFile;
+            this.m_jsFile = file;
             this.m_uParent = parent;
         }
 
