@@ -16,7 +16,7 @@ namespace JalriVia
 		private double _top;
 		private double _bottom;
 		private bool _isNull = false;
-		private Style _Style;
+		private Style _style;
 		#endregion Private data
 		#region Class Constructors
 		public DataPoint()
@@ -102,15 +102,15 @@ namespace JalriVia
 		/// <param name="series">The series this point is being added to.</param>
 		internal void Bind(Series series)
 		{
-			if(_Style == null || _Style == series.Style)
+			if(_style == null || _style == series.Style)
 			{
-				_Style = new Style(series.Style);
+				_style = new Style(series.Style);
 			}
 		}
 		#region Public Properties
 		internal bool HasStyle
 		{
-			get {return !(_Style == null);}
+			get {return !(_style == null);}
 		}
 		
 		/// <summary>
@@ -195,13 +195,13 @@ namespace JalriVia
 		{
 			get
 			{
-				if(_Style == null)
-					_Style = new Style();	
-				return _Style;
+				if(_style == null)
+					_style = new Style();	
+				return _style;
 			}
 			set
 			{
-				_Style = value;
+				_style = value;
 			}
 		}
 

@@ -172,10 +172,9 @@ namespace JalriVia
 			string name = Guid.NewGuid().ToString();
 			string extension = "." + _imageFormat.ToString();
 			string fileName = name + extension;
-			string physicalPath = "";
-			physicalPath = GetPhysicalPath();
+			string physicalPath = GetPhysicalPath();
 			//hack from casini web server - change to forward slash
-			string basePath = "";
+			string basePath;
 			if (HttpContext.Current == null)
 			{
 				basePath = physicalPath;
@@ -763,11 +762,11 @@ namespace JalriVia
 	/// </summary>
 	public class XLabelFormatArgs
 	{
-		private string _lable;
+		private string _label;
 
-		internal XLabelFormatArgs(string lable)
+		internal XLabelFormatArgs(string label)
 		{
-			_lable = lable;
+			_label = label;
 		}
 
 		/// <summary>
@@ -775,8 +774,8 @@ namespace JalriVia
 		/// </summary>
 		public string Label
 		{
-			get { return _lable; }
-			set { _lable = value; }
+			get { return _label; }
+			set { _label = value; }
 		}
 	}
 
@@ -786,11 +785,11 @@ namespace JalriVia
 	public class YLabelFormatArgs
 	{
 		private double _value;
-		private string _lable;
+		private string _label;
 
 		internal YLabelFormatArgs(string svalue, double value)
 		{
-			_lable = svalue;
+			_label = svalue;
 			_value = value;
 		}
 
@@ -799,8 +798,8 @@ namespace JalriVia
 		/// </summary>
 		public string Label
 		{
-			get { return _lable; }
-			set { _lable = value; }
+			get { return _label; }
+			set { _label = value; }
 		}
 
 		/// <summary>
