@@ -42,7 +42,7 @@ namespace JalriVia
 		public const int MinMinorYTickSpacing = 6;
 
 		/// <summary>
-		/// Constant for maximum number minor ticks
+		/// Constant for maximum number of y axis ticks
 		/// </summary>
 		public const int MaxYTicks = 11;
 
