@@ -2,6 +2,7 @@ namespace JalriVia
 {
 	using System;
 	using System.Drawing;
+	using System.Globalization;
 
 	/// <summary>
 	/// Encapsulates all of the attributes for a particular axis.  
@@ -225,10 +226,10 @@ namespace JalriVia
 							this.TickMark = (TickMarkType) Enum.Parse(typeof(TickMarkType), childNode.InnerText, true);
 							break;
 						case "minortickstep" : 
-							this.MinorTickStep = Convert.ToDouble(childNode.InnerText);
+							this.MinorTickStep = Convert.ToDouble(childNode.InnerText, CultureInfo.InvariantCulture);
 							break;
 						case "majortickstep" : 
-							this.MajorTickStep = Convert.ToDouble(childNode.InnerText);
+							this.MajorTickStep = Convert.ToDouble(childNode.InnerText, CultureInfo.InvariantCulture);
 							break;
 					}
 				}
@@ -252,7 +253,7 @@ namespace JalriVia
 		
 			try
 			{
-				size = Convert.ToSingle(fontSize);
+				size = Convert.ToSingle(fontSize, CultureInfo.InvariantCulture);
 			}
 			catch(System.Exception inner)
 			{
@@ -262,6 +263,9 @@ namespace JalriVia
 			//	finally set the font
 			switch (font.ToLower())
 			{
+				case "" :
+					this.Font = null;
+					break;
 				case "genericmonospace"	:
 					this.Font = new Font(FontFamily.GenericMonospace,size,fs);
 					break;

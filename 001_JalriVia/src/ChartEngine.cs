@@ -408,6 +408,7 @@ namespace JalriVia
 
 			XmlDocument doc = new XmlDocument();
 			doc.Load(stream);
+			stream.Close();
 			LoadThemeFromXmlDocument(doc);
 		}
 
@@ -489,7 +490,7 @@ namespace JalriVia
 							break;
 							
 						case "barwidth":
-							this.BarWidth = Convert.ToSingle(node.InnerText);
+							this.BarWidth = Convert.ToSingle(node.InnerText, CultureInfo.InvariantCulture);
 							break;
 						
 						default:

@@ -181,6 +181,7 @@ namespace JalriVia
 			{
 				g.DrawString(_label, _font, brush, newRect, format);
 			}
+			format.Dispose();
 
 			g.Transform = original;
 		}

@@ -124,7 +124,7 @@ namespace JalriVia
 				case Position.Top:
 				case Position.Bottom:
 				case Position.Custom:
-					columns = Math.Max(1, (legendRect.Width / columnWidth) );
+					columns = Math.Max(1, (legendRect.Width / Math.Max(1, columnWidth)) );
 					break;
 				default:
 					columns = 1;
@@ -268,7 +268,7 @@ namespace JalriVia
 				case Position.Top:
 				default:
 				{
-						int columns = Math.Max(1, (client.Width / columnWidth) );
+						int columns = Math.Max(1, (client.Width / Math.Max(1, columnWidth)) );
 						int legendHeight = ( (legendItems.Length + columns - 1) / columns) * _fill.Font.Height
 							+ _chart.Padding * 2; // top & bottom
 						if(_position == Position.Top || _position == Position.Custom)

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 using System.ComponentModel;
 using System.Drawing;
@@ -115,6 +116,8 @@ namespace JalriVia
 			if (other._hasLineEndCap) LineEndCap = other._lineEndCap;
 			if (other._hasImage) Image = other._image;
 			if (other._hasImageWrapMode) ImageWrapMode = other._imageWrapMode;
+			if (other._hasFont) Font = other._font;
+			if (other._hasFontColour) FontColor = other._fontColour;
 		}
 
 		internal void ApplyThemeFromXmlNode (XmlNode node)
@@ -155,7 +158,7 @@ namespace JalriVia
 							else LineColor = Color.FromName (styleNode.InnerText);
 							break;
 						case "linewidth":
-							LineWidth = Convert.ToSingle (styleNode.InnerText);
+							LineWidth = Convert.ToSingle (styleNode.InnerText, CultureInfo.InvariantCulture);
 							break;
 						case "linedashstyle":
 							LineDashStyle = (DashStyle)Enum.Parse (typeof (DashStyle), styleNode.InnerText, true);
@@ -200,7 +203,7 @@ namespace JalriVia
 			}
 			try
 			{
-				fSize = Convert.ToSingle (fontSize);
+				fSize = Convert.ToSingle (fontSize, CultureInfo.InvariantCulture);
 			}
 			catch (Exception ex)
 			{
@@ -208,6 +211,8 @@ namespace JalriVia
 			}
 			switch (font.ToLower())
 			{
+				case "":
+					break;
 				case "genericmonospace":
 					Font = new Font (FontFamily.GenericMonospace, fSize, fStyle);
 					break;
@@ -326,6 +331,7 @@ namespace JalriVia
 					GraphicsPath pathInnerFill = new GraphicsPath();
 					pathInnerFill.AddEllipse(rectInnerFill);
 					PathGradientBrush pathGradBrushInnerFill = new PathGradientBrush(pathInnerFill);
+					pathInnerFill.Dispose();
 					pathGradBrushInnerFill.CenterColor = fillColor;
 					pathGradBrushInnerFill.SurroundColors = new Color[] {fillColorAlt};
 					return pathGradBrushInnerFill;
@@ -360,9 +366,9 @@ namespace JalriVia
 				if (value.IsFile) Image = new Bitmap (value.AbsolutePath);
 				else
 				{
-					System.Net.WebClient webClient = new System.Net.WebClient();
-					System.IO.Stream stream = webClient.OpenRead (value.AbsoluteUri);
-					Image = new Bitmap (stream);
+					using (System.Net.WebClient webClient = new System.Net.WebClient())
+					using (System.IO.Stream stream = webClient.OpenRead (value.AbsoluteUri))
+						Image = new Bitmap (Image.FromStream (stream));
 				}
 			}
 		}
@@ -397,7 +403,7 @@ namespace JalriVia
 			}
 		}
 
-		[DefaultValue(typeof(Color), "Grey"), Category("Appearance"), NotifyParentProperty (true)]
+		[DefaultValue(typeof(Color), "Gray"), Category("Appearance"), NotifyParentProperty (true)]
 		public Color FillColorAlternate
 		{
 			get

@@ -235,7 +235,10 @@ namespace JalriVia
 					StringFormat sf = new StringFormat();
 					sf.Trimming = StringTrimming.Word;
 
-					g.DrawString( errorMessage, new Font("Arial",10) , Brushes.Red, panel , sf);
+					Font font = new Font("Arial",10);
+					g.DrawString( errorMessage, font , Brushes.Red, panel , sf);
+					font.Dispose();
+					sf.Dispose();
 					bitmap.Save(fileName, _imageFormat);
 				}
 			}

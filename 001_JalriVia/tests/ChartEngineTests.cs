@@ -125,6 +125,17 @@ namespace JalriVia.Tests
 			{
 				Assert.True(Count(bitmap, Second) > 50);
 			}
+
+			// a later stacked series with no points yet
+			foreach (ChartType type in new ChartType[] { ChartType.StackedArea, ChartType.SmoothStackedArea })
+			{
+				ChartEngine empty = TwoSeries(type);
+				empty.Series[1].Data.Clear();
+				using (Bitmap bitmap = Render(empty))
+				{
+					Assert.True(Count(bitmap, First) > 50, type.ToString());
+				}
+			}
 		}
 
 		[Fact]
@@ -147,6 +158,7 @@ namespace JalriVia.Tests
 			{
 				chart.Series[1].Data[i].Value *= 100;
 			}
+			chart.Series[1].Data[1].Value = 234;
 			chart.Series[1].Group = Series.AxisGroup.SecondGroup;
 			Dictionary<Axis, double> max = new Dictionary<Axis, double>();
 			chart.FormatYLabel += delegate(object sender, YLabelFormatArgs e)
@@ -166,6 +178,20 @@ namespace JalriVia.Tests
 			{
 				Assert.True(Count(bitmap, Color.Magenta) > 500);
 			}
+
+			// a fixed primary axis leaves the secondary one to round its own range to its steps
+			chart.YAxis.Min = -10;
+			chart.YAxis.MajorTickStep = 10;
+			SortedSet<double> secondary = new SortedSet<double>();
+			chart.FormatYLabel += delegate(object sender, YLabelFormatArgs e)
+			{
+				if (sender == chart.SecondaryYAxis) secondary.Add(e.Value);
+				return e.Label;
+			};
+			Render(chart).Dispose();
+			double[] ticks = new List<double>(secondary).ToArray();
+			Assert.True(ticks[0] < 234);
+			Assert.Equal(0, Math.IEEERemainder(ticks[0], ticks[1] - ticks[0]), 6);
 		}
 
 		[Fact]
@@ -213,6 +239,21 @@ namespace JalriVia.Tests
 			{
 				Assert.True(Count(bitmap, Color.Magenta) > 100);
 			}
+			// a stack beside a bar casts its shadow behind itself, not across the whole cluster
+			shadowed.Series[1].Type = ChartType.StackedBar;
+			using (Bitmap bitmap = Render(shadowed))
+			{
+				// just left of the stack stands the first bar, lower; above its own shadow no shadow shows
+				int stackLeft = FirstColumnOf(bitmap, Second), barTop = 0;
+				while (bitmap.GetPixel(stackLeft - 2, barTop).ToArgb() != First.ToArgb()) barTop++;
+				Assert.Equal(0, Count(bitmap, Color.Magenta, new Rectangle(stackLeft - 3, 0, 3, barTop - 5)));
+			}
+
+			// a pie with no slices has an empty legend
+			ChartEngine noSlices = new ChartEngine();
+			noSlices.Series[0].Type = ChartType.Pie;
+			noSlices.Legend.Visible = true;
+			Render(noSlices).Dispose();
 
 			int[] labelArea = new int[2];
 			string[] formats = { "0", "0.0000" };
@@ -282,6 +323,35 @@ namespace JalriVia.Tests
 			using (Bitmap bitmap = Render(custom))
 			{
 				Assert.Equal(Color.FromArgb(0x65, 0x43, 0x21).ToArgb(), bitmap.GetPixel(5, 5).ToArgb());
+			}
+
+			// what a theme leaves out comes from the canvas; what its series styles give, the series keep
+			ChartEngine plain = new ChartEngine();
+			plain.ApplyCustomTheme("<Theme><CanvasStyle><Font>GenericMonospace</Font></CanvasStyle><YAxis><AxisColor>Red</AxisColor></YAxis>"
+				+ "<Header><Style><FillColor>Red</FillColor></Style></Header>"
+				+ "<SeriesStyles><Style><Font>GenericSerif</Font><FontColor>Blue</FontColor></Style></SeriesStyles></Theme>");
+			Assert.Equal(FontFamily.GenericMonospace, plain.YAxis.Font.FontFamily);
+			Assert.Equal(FontFamily.GenericMonospace, plain.Header.Style.Font.FontFamily);
+			Assert.Equal(FontFamily.GenericSerif, plain.Series[0].Style.Font.FontFamily);
+			Assert.Equal(Color.Blue, plain.Series[0].Style.FontColor);
+			Assert.False(System.ComponentModel.TypeDescriptor.GetProperties(plain.CanvasStyle)["FillColorAlternate"].ShouldSerializeValue(plain.CanvasStyle));
+
+			// a theme's numbers read the same in every culture
+			System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			try
+			{
+				ChartEngine german = new ChartEngine();
+				german.ApplyCustomTheme("<Theme><CanvasStyle><LineWidth>1.5</LineWidth><Font>GenericSerif</Font><FontSize>8.5</FontSize></CanvasStyle>"
+					+ "<YAxis><MajorTickStep>0.5</MajorTickStep></YAxis><BarWidth>0.5</BarWidth></Theme>");
+				Assert.Equal(1.5f, german.CanvasStyle.LineWidth);
+				Assert.Equal(8.5f, german.CanvasStyle.Font.Size);
+				Assert.Equal(0.5, german.YAxis.MajorTickStep);
+				Assert.Equal(0.5f, german.BarWidth);
+			}
+			finally
+			{
+				System.Threading.Thread.CurrentThread.CurrentCulture = culture;
 			}
 
 			XmlException unknown = Assert.Throws<XmlException>(() => custom.ApplyCustomTheme("<Theme><Wallpaper>x</Wallpaper></Theme>"));

@@ -510,9 +510,9 @@ namespace JalriVia.Canvas
 						int idealNumTicks = (int)Math.Min((double)(clientRect.Height / fontHeight), Globals.MaxYTicks);
 						double idealMajorTickStep = CalculateBestStep(idealNumTicks, totalMax[1] - totalMin[1]);
 					
-						if(chart.YAxis.AutoScaleMin)
+						if(chart.SecondaryYAxis.AutoScaleMin)
 							totalMin[1] = Math.Floor(totalMin[1] / idealMajorTickStep) * idealMajorTickStep;
-						if(chart.YAxis.AutoScaleMax)
+						if(chart.SecondaryYAxis.AutoScaleMax)
 							totalMax[1] = Math.Ceiling(totalMax[1] / idealMajorTickStep) * idealMajorTickStep;
 
 						result[1] = new Extents(totalMin[1], totalMax[1], numSeries[1], idealMajorTickStep, chart.SecondaryYAxis.MinorTickStep);

@@ -58,6 +58,7 @@ namespace JalriVia.Charts
 					g.DrawPath(linePen,path);
 				}
 			}
+			path.Dispose();
 		}
 
 		public override void  DrawLabels(Graphics g, Rectangle rect)

@@ -97,6 +97,7 @@ namespace JalriVia.Charts
 			{
 				if(pen != null)
 					pen.Dispose();
+				path.Dispose();
 			}
 		}
 

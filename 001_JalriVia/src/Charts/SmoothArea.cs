@@ -79,6 +79,7 @@ namespace JalriVia.Charts
 					g.DrawPath(linePen,path);
 				}
 			}
+			path.Dispose();
 		}
 	}
 }

@@ -146,7 +146,7 @@ namespace JalriVia.Charts {
                     points2[s.Data.Count - (i+1)] = new PointF(x, y2val);
                     i++;
                 }
-                gpArray[j] = MakePath(points1, points2);
+                gpArray[j] = s.Data.Count == 0 ? new GraphicsPath() : MakePath(points1, points2);
                 i = 0;
 
                 foreach (DataPoint p in s.Data)
@@ -175,6 +175,7 @@ namespace JalriVia.Charts {
                 finally
                 {
                     p?.Dispose();
+                    gpArray[i].Dispose();
                 }
             }
         }

@@ -73,8 +73,8 @@ namespace JalriVia.Charts
 				// compute delta in X
 				// full width is spread unevenly over the cluster counts
 				float width = (float)rect.Width / (float)Chart.Series.MaxDataPointCount;
-				float barWidth = width * Chart.BarWidth;
-				float spacer = width * (1 - Chart.BarWidth)/2;
+				float barWidth = width * Chart.BarWidth / GetSeriesOfThisTypeCount();
+				float spacer = width * (1 - Chart.BarWidth)/2 + (GetSeriesIndexOfThisType() - 1)*barWidth;
 				float x = rect.Left + spacer;
 
 				for(int j = 0; j<Chart.Series.MaxDataPointCount; j++)
