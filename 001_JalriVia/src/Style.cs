@@ -368,7 +368,8 @@ namespace JalriVia
 				{
 					using (System.Net.WebClient webClient = new System.Net.WebClient())
 					using (System.IO.Stream stream = webClient.OpenRead (value.AbsoluteUri))
-						Image = new Bitmap (Image.FromStream (stream));
+					using (Image downloaded = Image.FromStream (stream))
+						Image = new Bitmap (downloaded);
 				}
 			}
 		}
